@@ -1,0 +1,49 @@
+using System;
+using Moonlit;
+using Microsoft.Extensions.DependencyInjection;
+using Sysato.AspNetCore.WebConsole.Message;
+using Sysato.AspNetCore.WebConsole.LayoutView;
+
+namespace Sysato.AspNetCore.WebConsole
+{
+    /// <summary>
+    ///     配置功能
+    /// </summary>
+    public static class DependencyInjectionExtensions
+    {
+        /// <summary>
+        ///     添加消息服务
+        /// </summary>
+        public static ISysatoWebConsoleBuilder AddMessage<TMessageServiceType>(this ISysatoWebConsoleBuilder builder) where TMessageServiceType : IMessageService
+        {
+            return builder.AddMessage(typeof(TMessageServiceType));
+        }
+
+        /// <summary>
+        ///     添加消息服务
+        /// </summary>
+        public static ISysatoWebConsoleBuilder AddMessage(this ISysatoWebConsoleBuilder builder, Type messageServiceType)
+        {
+            if (messageServiceType == null)
+            {
+                throw new ArgumentNullException(nameof(messageServiceType));
+            }
+
+            //必须实现IMessageService
+            if (!typeof(IMessageService).IsAssignableFrom(messageServiceType))
+            {
+                var fullName = messageServiceType.FullName;
+                throw new MoonlitFaultException($"AddLayoutView: {fullName} 必须实现接口 {nameof(IMessageService)}");
+            }
+
+            builder.Services
+                .AddScoped(typeof(IMessageService), messageServiceType)
+                ;
+
+            builder.MoonlitBuilder
+                .AddFeature(MessageConstants.FeatureKey, new LayoutViewFeatureData());
+
+            return builder;
+        }
+    }
+}
