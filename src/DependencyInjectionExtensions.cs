@@ -14,7 +14,7 @@ namespace Sysato.AspNetCore.WebConsole
         /// <summary>
         ///     添加消息服务
         /// </summary>
-        public static ISysatoWebConsoleBuilder AddMessage<TMessageServiceType>(this ISysatoWebConsoleBuilder builder) where TMessageServiceType : IMessageService
+        public static DependencyInjection.ISysatoWebConsoleBuilder AddMessage<TMessageServiceType>(this DependencyInjection.ISysatoWebConsoleBuilder builder) where TMessageServiceType : IMessageService
         {
             return builder.AddMessage(typeof(TMessageServiceType));
         }
@@ -22,7 +22,7 @@ namespace Sysato.AspNetCore.WebConsole
         /// <summary>
         ///     添加消息服务
         /// </summary>
-        public static ISysatoWebConsoleBuilder AddMessage(this ISysatoWebConsoleBuilder builder, Type messageServiceType)
+        public static DependencyInjection.ISysatoWebConsoleBuilder AddMessage(this DependencyInjection.ISysatoWebConsoleBuilder builder, Type messageServiceType)
         {
             if (messageServiceType == null)
             {

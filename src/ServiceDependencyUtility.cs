@@ -15,7 +15,7 @@ namespace Sysato.AspNetCore.WebConsole
         /// <param name="builder"></param>
         /// <param name="build"></param>
         /// <returns></returns>
-        public static ISysatoWebConsoleBuilder AddDynamicMenu(this ISysatoWebConsoleBuilder builder, Action<BuildDynamicMenuDataContext> build)
+        public static DependencyInjection.ISysatoWebConsoleBuilder AddDynamicMenu(this DependencyInjection.ISysatoWebConsoleBuilder builder, Action<BuildDynamicMenuDataContext> build)
         {
             var staticDynamicMenuDataBuilder = new StaticDynamicMenuDataBuilder(build);
             builder.Services.AddSingleton(typeof(IDynamicMenuBuilder), staticDynamicMenuDataBuilder);

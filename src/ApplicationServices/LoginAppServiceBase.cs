@@ -36,7 +36,8 @@ namespace Sysato.AspNetCore.WebConsole.ApplicationServices
             ClaimsPrincipal principal = new ClaimsPrincipal(new ClaimsIdentity(new Claim[]
             {
                 new Claim(ClaimTypes.Name,model.UserName),
-                new Claim(ClaimTypes.Sid,Guid.NewGuid().ToString("N"))
+                new Claim(ClaimTypes.Sid,loginResult.UserId.ToString()),
+                new Claim(ClaimTypes.Role,loginResult.Role)
             }, "Basic"));
 
             var permissions = _permissionService.GetAllPermissionGroup().SelectMany(node =>
@@ -49,7 +50,7 @@ namespace Sysato.AspNetCore.WebConsole.ApplicationServices
 
             this._authorizeTokenStore.SetAccess(principal, new Passport.AuthorizeToken()
             {
-                ExpiredTime = SystemClock.Now.AddDays(1),
+                ExpiredTime = Moonlit.SystemClock.Now.AddDays(1),
                 Privileges = resultAccess,
                 UserName = model.UserName
             });

@@ -43,11 +43,11 @@ namespace Sysato.AspNetCore.WebConsole.Authentication
 		/// shows up only when an endpoint is called; the failure is logged and rethrown as a
 		/// validation exception that carries the registration hint.
 		/// </summary>
-		private ILoginService GetLoginService()
+		private ApplicationServices.ILoginAppService GetLoginService()
 		{
 			try
 			{
-				return HttpContext.RequestServices.GetRequiredService<ILoginService>();
+				return HttpContext.RequestServices.GetRequiredService<ApplicationServices.ILoginAppService>();
 			}
 			catch (Exception ex)
 			{

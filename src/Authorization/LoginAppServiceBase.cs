@@ -6,7 +6,6 @@ using System;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using System.Linq;
-using Moonlit.Security;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Filters;
@@ -43,7 +42,7 @@ namespace Sysato.AspNetCore.WebConsole.Authorization
 
             var acessiblePermissions = loginResult.PermissionList.Intersect(allPermissions).ToArray();
 
-            _authorizeTokenStore.SetAccess(principal, new AuthorizeToken() { ExpiredTime = SystemClock.Now.AddDays(1), Privileges = acessiblePermissions, UserName = model.UserName });
+            _authorizeTokenStore.SetAccess(principal, new AuthorizeToken() { ExpiredTime = Moonlit.SystemClock.Now.AddDays(1), Privileges = acessiblePermissions, UserName = model.UserName });
 
             await _httpContextAccessor.HttpContext.SignInAsync("Cookies", principal);
         }

@@ -24,4 +24,6 @@ public sealed class LoginResult
     public string UserType { get; set; }
 
     public long UserId { get; set; }
+
+    public string[] PermissionList { get; set; }
 }

@@ -287,7 +287,7 @@ namespace Sysato.AspNetCore.WebConsole.Controllers
                     var uploadedFileInfo = await _fileSystem.SaveAsync(catalog, loadFileName, memoryStream.ToArray());
                     entries.Add(new UploadFileResultEntry
                     {
-                        Name = file.Name,
+                        Name = file.FileName,
                         Url = uploadedFileInfo.Url
                     });
                 }

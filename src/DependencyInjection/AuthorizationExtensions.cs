@@ -27,7 +27,7 @@ public static class AuthorizationExtensions
         sysatoBuilder.Services.AddScoped<IAppService, TAppService>();
         sysatoBuilder.Services.AddWebConsoleAuthorization();
 
-        var builder = new SysatoWebConsoleBuilder(sysatoBuilder.Services);
+        var builder = new SysatoWebConsoleBuilder(sysatoBuilder.MoonlitBuilder, sysatoBuilder.Services);
         configure?.Invoke(builder);
 
         var configureMvc = builder.ConfigureMvc ?? (x => { });

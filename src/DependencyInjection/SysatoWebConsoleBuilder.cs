@@ -6,6 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.CompilerServices;
 using System;
+using Moonlit;
 
 namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 {
@@ -13,12 +14,15 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
     {
         public IServiceCollection Services { get; }
 
+        public MoonlitBuilder MoonlitBuilder { get; }
+
         public Action<MvcOptions> ConfigureMvc { get; set; }
 
         public Action<IMvcBuilder> ConfigureMvcBuilder { get; set; }
 
-        public SysatoWebConsoleBuilder(IServiceCollection services)
+        public SysatoWebConsoleBuilder(MoonlitBuilder moonlitBuilder, IServiceCollection services)
         {
+            MoonlitBuilder = moonlitBuilder;
             Services = services;
         }
 

@@ -1,9 +1,11 @@
 using Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration;
-using Sysato.AspNetCore.Thematization;
+using Sysato.AspNetCore.Authorization;
+using Sysato.AspNetCore.WebConsole.ApplicationServices;
 using Sysato.AspNetCore.WebConsole.App;
 using Sysato.AspNetCore.WebConsole.Authentication;
 using Sysato.AspNetCore.WebConsole.Authorization;
 using Sysato.AspNetCore.WebConsole.LayoutView;
+using Sysato.AspNetCore.WebConsole.Themes;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
@@ -12,7 +14,6 @@ using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.Extensions.DependencyInjection;
 using Moonlit;
 using Moonlit.AspNetCore.Core;
-using Moonlit.Formatting;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -33,7 +34,7 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 		/// <param name="configure">The configure.</param>
 		/// <returns></returns>
 		public static ISysatoBuilder AddWebConsole<TAppService>(this ISysatoBuilder sysatoBuilder, Theme theme, Action<ISysatoWebConsoleBuilder> configure = null)
-			where TAppService : IWebConsoleAppService
+			where TAppService : IAppService
 		{
 			return AddWebConsole(sysatoBuilder, theme, typeof(TAppService), configure);
 		}
@@ -55,12 +56,12 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 				throw new ArgumentNullException(nameof(appServiceType));
 			}
 
-			if(!typeof(IWebConsoleAppService).IsAssignableFrom(appServiceType))
+			if(!typeof(IAppService).IsAssignableFrom(appServiceType))
 			{
-				throw new MoonlitFaultException($"AddLayoutView: {appServiceType.FullName} 必须实现接口 " + nameof(IWebConsoleAppService));
+				throw new MoonlitFaultException($"AddLayoutView: {appServiceType.FullName} 必须实现接口 " + nameof(IAppService));
 			}
 
-			sysatoBuilder.Services.AddScoped(typeof(IWebConsoleAppService), appServiceType);
+			sysatoBuilder.Services.AddScoped(typeof(IAppService), appServiceType);
 			sysatoBuilder.Services.AddSingleton<IValueFormatterFactory>(ctx => ctx.GetRequiredService<Theme>().CrateValueFormatterFactory());
 			sysatoBuilder.Services.AddSingleton<Theme>(theme);
 			sysatoBuilder.Services.AddScoped<IRemoteAccessor, AspNetCoreRemoteAccessor>();
@@ -94,16 +95,18 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 			var webconsoleBuilder = new SysatoWebConsoleBuilder(sysatoBuilder.MoonlitBuilder, sysatoBuilder.Services);
 			configure?.Invoke(webconsoleBuilder);
 			var mvcOptionsConfig = webconsoleBuilder.ConfigureMvc ?? (x => { });
-			sysatoBuilder.Services.AddControllers(mvcOptionsConfig)
+			var mvcBuilder = sysatoBuilder.Services.AddControllers(mvcOptionsConfig)
 				.SetCompatibilityVersion(CompatibilityVersion.Version_3_0)
 				.ConfigureApplicationPartManager(apm =>
 				{
 					apm.FeatureProviders.Add(new DynamicControllerFeatureProvider());
 				}).AddNewtonsoftJson(opts =>
 				{
-					opts.SerializerSettings.ContractResolver = new SysatoContractResolver(theme);
 					opts.SerializerSettings.DateTimeZoneHandling = Newtonsoft.Json.DateTimeZoneHandling.Local;
 				});
+			sysatoBuilder.Services.AddOptions<MvcNewtonsoftJsonOptions>()
+				.Configure<SysatoContractResolver>((opts, contractResolver) => opts.SerializerSettings.ContractResolver = contractResolver);
+			webconsoleBuilder.ConfigureMvcBuilder?.Invoke(mvcBuilder);
 
 			sysatoBuilder.Services.Configure<ApiBehaviorOptions>(api =>
 			{
@@ -129,7 +132,7 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 		/// <param name="builder">The builder.</param>
 		/// <returns></returns>
 		public static ISysatoWebConsoleBuilder AddAuthorization<TLoginServiceType>(this ISysatoWebConsoleBuilder builder)
-			where TLoginServiceType : ILoginService
+			where TLoginServiceType : ApplicationServices.ILoginAppService
 		{
 			return AddAuthorization(builder, typeof(TLoginServiceType));
 		}
@@ -149,21 +152,21 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 				throw new ArgumentNullException(nameof(loginServiceType));
 			}
 
-			if(!typeof(ILoginService).IsAssignableFrom(loginServiceType))
+			if(!typeof(ApplicationServices.ILoginAppService).IsAssignableFrom(loginServiceType))
 			{
-				throw new MoonlitFaultException($"AddLayoutView: {loginServiceType.FullName} 必须实现接口 " + nameof(ILoginService));
+				throw new MoonlitFaultException($"AddLayoutView: {loginServiceType.FullName} 必须实现接口 " + nameof(ApplicationServices.ILoginAppService));
 			}
 
 			builder.Services.AddAuthorization(options =>
 			{
 				options.AddPolicy("SysatoAuthorize", policy =>
 				{
-					policy.Requirements.Add(new SysatoAuthorizeRequirement());
+					policy.Requirements.Add(new ResourceActionAuthorizeRequirement());
 				});
 			});
 
-			builder.Services.AddSingleton<IAuthorizationHandler, FeatureRequirementHandler>();
-			builder.Services.AddScoped(typeof(ILoginService), loginServiceType);
+			builder.Services.AddSingleton<IAuthorizationHandler, ResourceActionAuthorizeRequirementHandler>();
+			builder.Services.AddScoped(typeof(ApplicationServices.ILoginAppService), loginServiceType);
 			return builder;
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Sysato.AspNetCore.WebConsole.Routes;
 
 namespace Sysato.AspNetCore.WebConsole.DynamicMenu
 {
@@ -6,7 +7,7 @@ namespace Sysato.AspNetCore.WebConsole.DynamicMenu
     /// </summary>
     public class BuildDynamicMenuDataContext
     {
-        private List<DynamicMenuData> _dynamicMenuDatas = new List<DynamicMenuData>();
+        private List<RouteEntry> _dynamicMenuDatas = new List<RouteEntry>();
 
         /// <summary>
         /// </summary>
@@ -20,7 +21,7 @@ namespace Sysato.AspNetCore.WebConsole.DynamicMenu
         /// 添加动态菜单
         /// </summary>
         /// <param name="dynamicMenuData"></param>
-        public void AddDynamicMenu(DynamicMenuData dynamicMenuData)
+        public void AddDynamicMenu(RouteEntry dynamicMenuData)
         {
             _dynamicMenuDatas.Add(dynamicMenuData);
         }
@@ -29,7 +30,7 @@ namespace Sysato.AspNetCore.WebConsole.DynamicMenu
         /// 获取动态菜单列表
         /// </summary>
         /// <returns></returns>
-        public List<DynamicMenuData> GetDynamicMenuItems()
+        public List<RouteEntry> GetDynamicMenuItems()
         {
             return _dynamicMenuDatas;
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Sysato.AspNetCore.WebConsole;
+using Sysato.AspNetCore.WebConsole.Routes;
 
 namespace Sysato.AspNetCore.WebConsole.DynamicMenu
 {
@@ -19,7 +20,7 @@ namespace Sysato.AspNetCore.WebConsole.DynamicMenu
         /// <param name="input"></param>
         /// <returns></returns>
         [Route("dynamicmenu")]
-        public List<DynamicMenuData> GetDynamicMenu(GetDynamicMenuInput input)
+        public List<RouteEntry> GetDynamicMenu(GetDynamicMenuInput input)
         {
             var context = new BuildDynamicMenuDataContext();
             context.AppName = input.AppName;

@@ -5,7 +5,7 @@
  */
 using Moonlit;
 
-namespace Sysato.AspNetCore.WebConsole.Route;
+namespace Sysato.AspNetCore.WebConsole.Routes;
 
 public class RouteEntry
 {

@@ -2,7 +2,7 @@
  * Holds the display details of a route: title text, icon, external link and a no-cache flag. The
  * RouteEntry factory methods create it with Link set to null.
  */
-namespace Sysato.AspNetCore.WebConsole.Route;
+namespace Sysato.AspNetCore.WebConsole.Routes;
 
 /// <summary>
 /// Label is read-only and always returns Title, so setting Title changes both.

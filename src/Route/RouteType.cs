@@ -4,7 +4,7 @@
 using Moonlit;
 using Moonlit.Domain;
 
-namespace Sysato.AspNetCore.WebConsole.Route;
+namespace Sysato.AspNetCore.WebConsole.Routes;
 
 [TypeAlias("RouteType")]
 public class RouteType : Enumeration//路由类型

@@ -12,6 +12,11 @@ namespace Sysato.AspNetCore.WebConsole.Themes
 
         public abstract IJsonReader GetJsonReader(MemberInfo member);
 
+        public ValueFormatterFactory CrateValueFormatterFactory()
+        {
+            return new ValueFormatterFactory(this);
+        }
+
         public override string ToString()
         {
             return Name;
