@@ -82,7 +82,6 @@ namespace Moonlit
 
         public string TraceId { get; set; }
         public int Code { get; set; }
-        public bool Success => Code == CodeSuccess;
         public string Message { get; set; }
         public object Data { get; set; }
 
