@@ -20,6 +20,12 @@ public class AppFactory : WebApplicationFactory<Program>
         builder.UseSetting("FileSystem:Root", UploadRoot);
     }
 
+    public override async ValueTask DisposeAsync()
+    {
+        await base.DisposeAsync();
+        if (Directory.Exists(UploadRoot)) Directory.Delete(UploadRoot, true);
+    }
+
     /// <summary>A client that keeps its cookies and sends the header of the front end.</summary>
     public HttpClient Ajax()
     {
