@@ -45,6 +45,11 @@ public class FormMetadataBuilder<TSource> : FormMetadataBuilder
             {
                 rowIndex = GetRowIndex(propertyName);
             }
+            else if (GetRowIndex(propertyName) is var index && index >= 0 && index < rowIndex && Build().Fields[index].Count == 1)
+            {
+                // Removing this field empties a row above the first one, so the new row moves up.
+                rowIndex--;
+            }
             // Fields that are not found are skipped, so the row holds only existing fields.
             var fieldMetadata = Remove(propertyName);
             if (fieldMetadata != null)
