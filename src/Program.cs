@@ -89,11 +89,11 @@ namespace Sysato.AspNetCore.WebConsole
     /// </summary>
     public class AppService : ApplicationServices.IAppService
     {
-        internal static readonly ConcurrentQueue<(DateTime Time, long? UserId, string UserName, string TargetType)> Entries = new();
+        internal static readonly ConcurrentQueue<(DateTime Time, string UserName, string TargetType)> Entries = new();
 
         public Task Log(long? userId, string userName, long? targetId, string targetSn, string targetType, string content)
         {
-            Entries.Enqueue((Moonlit.SystemClock.Now, userId, userName, targetType));
+            Entries.Enqueue((Moonlit.SystemClock.Now, userName, targetType));
             return Task.CompletedTask;
         }
     }
@@ -196,11 +196,11 @@ namespace Sysato.AspNetCore.WebConsole
         [Display(Name = "登录次数")]
         public List<ChartReportSeries> SignIns(ChartReportTimeFilterInput input)
         {
-            var signIns = AppService.Entries.Where(x => x.TargetType == "login").ToList();
+            var signIns = AppService.Entries.Where(x => x.TargetType == "login").ToLookup(x => input.FormatLabel(x.Time));
             return input.GetDateList().Select(date =>
             {
                 var series = new ChartReportSeries { Label = input.FormatLabel(date) };
-                foreach (var user in signIns.Where(x => input.FormatLabel(x.Time) == series.Label).GroupBy(x => x.UserName))
+                foreach (var user in signIns[series.Label].GroupBy(x => x.UserName))
                 {
                     series[user.Key] = user.Count();
                     series.Value += user.Count();
