@@ -28,7 +28,7 @@ public class ModuleBootTests(AppFactory app)
         var series = (await client.Post("api/Report/SignIns", new { dateBegin = today.AddDays(-1), dateEnd = today, timeType = 1 }))["data"];
 
         Assert.Equal(
-            [today.AddDays(-1).ToString("yyyy-MM-dd"), today.ToString("yyyy-MM-dd"), today.AddDays(1).ToString("yyyy-MM-dd")],
+            [today.AddDays(-1).ToString("yyyy-MM-dd"), today.ToString("yyyy-MM-dd")],
             series.Select(x => (string)x["label"]));
         Assert.Equal(0m, (decimal)series[0]["value"]);
         Assert.True((decimal)series[1]["value"] >= 1);
@@ -86,7 +86,7 @@ public class ModuleBootTests(AppFactory app)
     }
 
     [Theory]
-    [InlineData(1, "2023-01-30", "2023-02-01", "2023-01-30,2023-01-31,2023-02-01,2023-02-02", "2023-02-02")]
+    [InlineData(1, "2023-01-30", "2023-02-01", "2023-01-30,2023-01-31,2023-02-01", "2023-02-02")]
     [InlineData(2, "2023-01-15", "2023-03-15", "2023-01,2023-02,2023-03", "2023-04-15")]
     [InlineData(5, "2020-03-01", "2021-03-01", "2020年,2021年", "2022-03-01")]
     public void ChartReportTimeFilterListsTheDatesOfItsTimeType(int timeType, string begin, string end, string labels, string dateEnd)

@@ -19,8 +19,7 @@ public abstract class ChartReportTimeType(int id, string name) : Enumeration(id,
     public static ChartReportTimeType Annual = new AnnualChartReportTimeType();
 
     /// <summary>
-    /// The end is already widened by GetDateEnd. Annual and monthly stop before it, while daily
-    /// includes it.
+    /// The end is already widened by GetDateEnd, so each time type stops before it.
     /// </summary>
     public abstract IEnumerable<DateTime> GetDateList(DateTime begin, DateTime end);
 
@@ -66,9 +65,8 @@ public abstract class ChartReportTimeType(int id, string name) : Enumeration(id,
         {
             var date = begin;
 
-            // The end is inclusive here, so begin 1st and end 3rd widened to the 4th gives four
-            // days, the 4th included.
-            while (date <= end)
+            // Begin 1st with end 3rd widened to the 4th gives the 1st, 2nd and 3rd.
+            while (date < end)
             {
                 yield return date;
                 date = date.AddDays(1);
