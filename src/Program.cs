@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using System.IO;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.FileProviders;
 using Moonlit;
 using Moonlit.DependencyInjection;
 using Moonlit.Utility;
@@ -57,8 +58,9 @@ namespace Sysato.AspNetCore.WebConsole
             services.AddMemoryCache();
             services.AddSingleton<IAuthorizeTokenStore, Authorization.MemoryCacheAuthorizeTokenStore>();
             services.AddSingleton<Authorization.IPermissionService, FilePermissionService>();
-            services.AddSingleton<IFileSystem>(new LocalFileSystem(
-                Path.Combine(builder.Environment.ContentRootPath, builder.Configuration["FileSystem:Root"] ?? "uploads"), "/uploads"));
+            var uploadRoot = Directory.CreateDirectory(
+                Path.Combine(builder.Environment.ContentRootPath, builder.Configuration["FileSystem:Root"] ?? "uploads")).FullName;
+            services.AddSingleton<IFileSystem>(new LocalFileSystem(uploadRoot, "/uploads"));
 
             services.AddSysato(typeof(Program).Assembly)
                 .AddWebConsoleApplication<AppService>()
@@ -72,6 +74,7 @@ namespace Sysato.AspNetCore.WebConsole
                 });
 
             var app = builder.Build();
+            app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(uploadRoot), RequestPath = "/uploads" });
             app.UseWebConsole();
             app.Run();
         }

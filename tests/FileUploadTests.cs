@@ -30,6 +30,7 @@ public class FileUploadTests(AppFactory app)
         Assert.NotEqual(Path.GetFileNameWithoutExtension(urls[0]), Path.GetFileNameWithoutExtension(urls[1]));
         Assert.Equal("first", File.ReadAllText(Path.Combine(app.UploadRoot, "avatar", Path.GetFileName(urls[0]))));
         Assert.Equal("second", File.ReadAllText(Path.Combine(app.UploadRoot, "avatar", Path.GetFileName(urls[1]))));
+        Assert.Equal("first", await app.Ajax().GetStringAsync(urls[0]));
 
         var root = (string)(await Upload("", ("c.txt", "third")))["data"][0]["url"];
         Assert.Equal("third", File.ReadAllText(Path.Combine(app.UploadRoot, root.Split('/').Last())));
