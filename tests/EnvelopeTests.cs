@@ -61,10 +61,12 @@ public class EnvelopeTests(AppFactory app)
 
         var validation = Map(new MoonlitValidationException("bad"));
         var unauthorized = Map(new InvalidOperationException("outer", new UnauthorizedAccessException("denied")));
+        var nested = Map(new InvalidOperationException("outer", new UnauthorizedAccessException("denied", new ArgumentException("inner"))));
         var other = Map(new InvalidOperationException("outer", new ArgumentException("inner")));
 
         Assert.Equal((400, "bad"), (validation.Code, validation.Message));
         Assert.Equal((401, "denied"), (unauthorized.Code, unauthorized.Message));
+        Assert.Equal(401, nested.Code);
         Assert.Equal((500, "inner"), (other.Code, other.Message));
         Assert.Null(Map(new MoonlitValidationException("bad"), ajax: false));
     }

@@ -91,6 +91,7 @@ public class HelperTests
 
         builder.Row(true, x => x.Age, x => x.Active)
             .Field(x => x.Name, f => f.Label("名字"))
+            .Field(x => x.Active, f => f.Checkbox("Y"))
             .Insert(0, "extra")
             .Group("basic", g => g.Title("基本"));
 
@@ -99,6 +100,7 @@ public class HelperTests
         Assert.Equal(["extra", "name", "age|active", "birthday", "created", "code"], form.Fields.Select(row => string.Join("|", row.Select(x => x.Field))));
         Assert.Equal([12, 12], form.Fields[2].Select(x => x.Span));
         Assert.Equal("名字", form.Fields[1][0].Label);
+        Assert.Equal("Y", form.Fields[2][1].Params.GetType().GetProperty("TrueValue").GetValue(form.Fields[2][1].Params));
         Assert.Equal(2, builder.GetRowIndex("active"));
         Assert.Equal(-1, builder.GetRowIndex("none"));
         Assert.Equal("code", builder.Remove("code").Field);

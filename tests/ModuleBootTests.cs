@@ -68,6 +68,10 @@ public class ModuleBootTests(AppFactory app)
         [SelectList("EnumDataOption", Args = "RouteType")]
         public int Kind { get; set; }
         public string ReadOnly => "";
+        [Image("avatar")]
+        public string Avatar { get; set; }
+        [Image("photos", Max = 0)]
+        public string Photos { get; set; }
     }
 
     [Fact]
@@ -83,6 +87,9 @@ public class ModuleBootTests(AppFactory app)
         Assert.Equal("selectlist", fields["kind"].Type);
         Assert.Equal("EnumDataOption:RouteType", fields["kind"].Params.GetType().GetProperty("options").GetValue(fields["kind"].Params));
         Assert.Null(fields["readOnly"].Type);
+        Assert.Equal("image", fields["avatar"].Type);
+        Assert.Equal("{ category = avatar, multi = False, max = 1 }", fields["avatar"].Params.ToString());
+        Assert.Equal("{ category = photos, multi = True, max = 0 }", fields["photos"].Params.ToString());
     }
 
     [Theory]

@@ -90,7 +90,7 @@ namespace Sysato.AspNetCore.WebConsole.Controllers
 
         private static string MakeFullProviderName(string providerName, string stufix)
         {
-            if(!providerName.EndsWith(stufix))
+            if(providerName?.EndsWith(stufix) != true)
             {
                 providerName += stufix;
             }

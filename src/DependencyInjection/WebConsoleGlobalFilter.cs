@@ -83,7 +83,7 @@ public class WebConsoleGlobalFilter : IActionFilter, IExceptionFilter
     /// </summary>
     private static Exception GetKnowException(ExceptionContext context)
     {
-        for (var exception = context.Exception; exception is not null; exception = exception.GetBaseException())
+        for (var exception = context.Exception; exception is not null; exception = exception.InnerException)
         {
             switch (exception)
             {

@@ -26,10 +26,10 @@ public class FormFieldMetadataBuilder
     public FormFieldMetadataBuilder Checkbox(object trueVlaue)
     {
         _metadata.Type = "checkbox";
-        // Params becomes an anonymous object whose TrueValue is true.
+        // Params becomes an anonymous object whose TrueValue is the given value.
         _metadata.Params = new
         {
-            TrueValue = true
+            TrueValue = trueVlaue
         };
         return this;
     }

@@ -38,7 +38,7 @@ namespace Sysato.AspNetCore.WebConsole.DynamicForm.Controls
         /// <returns></returns>
         public override object GetClientParams()
         {
-            return new { category = Category, multi = Max > 0, max = Max };
+            return new { category = Category, multi = Max != 1, max = Max };
         }
     }
 }
