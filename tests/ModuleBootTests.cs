@@ -94,8 +94,11 @@ public class ModuleBootTests(AppFactory app)
 
     [Theory]
     [InlineData(1, "2023-01-30", "2023-02-01", "2023-01-30,2023-01-31,2023-02-01", "2023-02-02")]
+    [InlineData(1, "2023-01-30 08:00", "2023-01-31 09:00", "2023-01-30,2023-01-31", "2023-02-01 09:00")]
     [InlineData(2, "2023-01-15", "2023-03-15", "2023-01,2023-02,2023-03", "2023-04-15")]
+    [InlineData(2, "2026-12-17", "2026-12-18", "2026-12", "2027-01-18")]
     [InlineData(5, "2020-03-01", "2021-03-01", "2020年,2021年", "2022-03-01")]
+    [InlineData(5, "2020-01-01", "2021-06-01", "2020年,2021年", "2022-06-01")]
     public void ChartReportTimeFilterListsTheDatesOfItsTimeType(int timeType, string begin, string end, string labels, string dateEnd)
     {
         var input = new ChartReportTimeFilterInput { DateBegin = DateTime.Parse(begin), DateEnd = DateTime.Parse(end), TimeType = timeType };

@@ -19,7 +19,8 @@ public abstract class ChartReportTimeType(int id, string name) : Enumeration(id,
     public static ChartReportTimeType Annual = new AnnualChartReportTimeType();
 
     /// <summary>
-    /// The end is already widened by GetDateEnd, so each time type stops before it.
+    /// The end is already widened by GetDateEnd, so each time type stops before the day, month or
+    /// year that holds it, whatever the time of day or day of the month.
     /// </summary>
     public abstract IEnumerable<DateTime> GetDateList(DateTime begin, DateTime end);
 
@@ -38,7 +39,7 @@ public abstract class ChartReportTimeType(int id, string name) : Enumeration(id,
 
             // An end that is exclusive after widening yields one point per year. Begin 2020-03-01
             // with end 2021-03-01 widened to 2022-03-01 gives 2020 and 2021.
-            while (date < end)
+            while (date.Year < end.Year)
             {
                 yield return date;
                 date = date.AddYears(1);
@@ -66,7 +67,7 @@ public abstract class ChartReportTimeType(int id, string name) : Enumeration(id,
             var date = begin;
 
             // Begin 1st with end 3rd widened to the 4th gives the 1st, 2nd and 3rd.
-            while (date < end)
+            while (date.Date < end.Date)
             {
                 yield return date;
                 date = date.AddDays(1);
@@ -92,7 +93,7 @@ public abstract class ChartReportTimeType(int id, string name) : Enumeration(id,
 
             // Begin 2023-01-15 with end 2023-03-15 widened to 2023-04-15 gives January, February
             // and March.
-            while (date < end)
+            while ((date.Year, date.Month).CompareTo((end.Year, end.Month)) < 0)
             {
                 yield return date;
                 date = date.AddMonths(1);
