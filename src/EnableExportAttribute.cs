@@ -19,12 +19,12 @@ public class EnableExportAttribute : ActionFilterAttribute
         if (context.HttpContext.Request.Query.TryGetValue("export",out var value))
         {
             // Arrays are not generic types, so an array result passes through unchanged.
-            if (context.Result is ObjectResult or && or.Value is IEnumerable enumerable && enumerable.GetType().IsGenericType)
+            if (context.Result is ObjectResult objectResult && objectResult.Value is IEnumerable enumerable && enumerable.GetType().IsGenericType)
             {
-                var emunumberableType = enumerable.GetType().GetGenericArguments()[0];
+                var itemType = enumerable.GetType().GetGenericArguments()[0];
                 // A property is dropped only when its ExcelExportAttribute sets Export to false.
                 var list = context.HttpContext.RequestServices
-                    .GetRequiredService<Microsoft.AspNetCore.Mvc.ModelBinding.IModelMetadataProvider>().GetMetadataForProperties(emunumberableType)
+                    .GetRequiredService<Microsoft.AspNetCore.Mvc.ModelBinding.IModelMetadataProvider>().GetMetadataForProperties(itemType)
                     .OfType<Microsoft.AspNetCore.Mvc.ModelBinding.Metadata.DefaultModelMetadata>()
                     .Where(x => x.Attributes.Attributes.OfType<ExcelExportAttribute>().FirstOrDefault()?.Export != false)
                     .ToList();

@@ -34,8 +34,8 @@ namespace Sysato.AspNetCore.WebConsole.Authentication
 		[Route("login"), AllowAnonymous]
 		public async Task Login(Authorization.LoginModel model)
 		{
-			var user = GetLoginService();
-			await user.Login(model);
+			var loginService = GetLoginService();
+			await loginService.Login(model);
 		}
 
 		/// <summary>
@@ -74,8 +74,8 @@ namespace Sysato.AspNetCore.WebConsole.Authentication
 		[Route("logout"), AllowAnonymous]
 		public async Task Logout()
 		{
-			var user = GetLoginService();
-			await user.Logout();
+			var loginService = GetLoginService();
+			await loginService.Logout();
 		}
 	}
 }

@@ -40,9 +40,9 @@ namespace Sysato.AspNetCore.WebConsole.Authorization
             var allPermissions = _permissionService.GetAllPermissionGroup()
                 .SelectMany(node => node.Actions.Select(x => x.FullName)).ToArray();
 
-            var acessiblePermissions = loginResult.PermissionList.Intersect(allPermissions).ToArray();
+            var accessiblePermissions = loginResult.PermissionList.Intersect(allPermissions).ToArray();
 
-            _authorizeTokenStore.SetAccess(principal, new AuthorizeToken() { ExpiredTime = Moonlit.SystemClock.Now.AddDays(1), Privileges = acessiblePermissions, UserName = model.UserName });
+            _authorizeTokenStore.SetAccess(principal, new AuthorizeToken() { ExpiredTime = Moonlit.SystemClock.Now.AddDays(1), Privileges = accessiblePermissions, UserName = model.UserName });
 
             await _httpContextAccessor.HttpContext.SignInAsync("Cookies", principal);
         }

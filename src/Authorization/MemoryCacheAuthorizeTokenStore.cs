@@ -19,14 +19,14 @@ namespace Sysato.AspNetCore.WebConsole.Authorization
         {
             // Get and Set must build the same prefixed key; a session with no entry yields the
             // default, null.
-            var k = "auth:" + sid;
-            return _cache.Get<Passport.AuthorizeToken>(k);
+            var key = "auth:" + sid;
+            return _cache.Get<Passport.AuthorizeToken>(key);
         }
 
         public void Set(string sid, Passport.AuthorizeToken authorizeToken)
         {
-            var k = "auth:" + sid;
-            _cache.Set(k, authorizeToken);
+            var key = "auth:" + sid;
+            _cache.Set(key, authorizeToken);
         }
     }
 }

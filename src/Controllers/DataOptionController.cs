@@ -88,11 +88,11 @@ namespace Sysato.AspNetCore.WebConsole.Controllers
             return GetSelectListItems(providerName, args);
         }
 
-        private static string MakeFullProviderName(string providerName, string stufix)
+        private static string MakeFullProviderName(string providerName, string suffix)
         {
-            if(providerName?.EndsWith(stufix) != true)
+            if(providerName?.EndsWith(suffix) != true)
             {
-                providerName += stufix;
+                providerName += suffix;
             }
 
             return providerName;
@@ -279,12 +279,12 @@ namespace Sysato.AspNetCore.WebConsole.Controllers
                 using (var stream = file.OpenReadStream())
                 {
                     // we must generate an unique (and different) file name for the file.
-                    var loadFileName = Guid.NewGuid() + ext;
+                    var uniqueFileName = Guid.NewGuid() + ext;
 
                     var memoryStream = new MemoryStream();
                     stream.CopyTo(memoryStream);
 
-                    var uploadedFileInfo = await _fileSystem.SaveAsync(catalog, loadFileName, memoryStream.ToArray());
+                    var uploadedFileInfo = await _fileSystem.SaveAsync(catalog, uniqueFileName, memoryStream.ToArray());
                     entries.Add(new UploadFileResultEntry
                     {
                         Name = file.FileName,

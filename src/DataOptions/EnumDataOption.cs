@@ -13,7 +13,7 @@ namespace Sysato.AspNetCore.WebConsole.DataOptions
     [TypeAlias("EnumDataOption")]
     public class EnumDataOption : IDataOptionProvider, ITransientDependency
     {
-        private static Dictionary<Type, List<DataOptionDto>> _cash;
+        private static Dictionary<Type, List<DataOptionDto>> _cache;
 
         /// <summary>
         /// 获取选项数据定义, 返回 null 值表示未找到指定数据选项, 返回空集合表示数据请求但数据不可用
@@ -24,25 +24,25 @@ namespace Sysato.AspNetCore.WebConsole.DataOptions
         {
             var type  =TypeAlias.GetType(args);
 
-            if(_cash==null)
+            if(_cache==null)
             {
-                var EnumerationTypesEnumTypes = EnumerationTypes.EnumTypes;
+                var enumTypes = EnumerationTypes.EnumTypes;
                 var temp = new Dictionary<Type, List<DataOptionDto>>();
 
-                foreach (var eType in EnumerationTypesEnumTypes)
+                foreach (var enumType in enumTypes)
                 {
-                    temp[eType] = new List<DataOptionDto>();
+                    temp[enumType] = new List<DataOptionDto>();
 
-                    var eitem = Moonlit.Domain.Enumeration.GetAll(eType);
-                    foreach (Moonlit.Domain.Enumeration item in eitem)
+                    var enumerations = Moonlit.Domain.Enumeration.GetAll(enumType);
+                    foreach (Moonlit.Domain.Enumeration item in enumerations)
                     {
-                        temp[eType].Add(new DataOptionDto(item.Id, item.Name));
+                        temp[enumType].Add(new DataOptionDto(item.Id, item.Name));
                     }
                 }
-                _cash = temp;
+                _cache = temp;
             }
 
-            if (type != null && _cash.TryGetValue(type, out var options))
+            if (type != null && _cache.TryGetValue(type, out var options))
             {
                 return options;
             }

@@ -62,7 +62,7 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 			}
 
 			sysatoBuilder.Services.AddScoped(typeof(IAppService), appServiceType);
-			sysatoBuilder.Services.AddSingleton<IValueFormatterFactory>(ctx => ctx.GetRequiredService<Theme>().CrateValueFormatterFactory());
+			sysatoBuilder.Services.AddSingleton<IValueFormatterFactory>(ctx => ctx.GetRequiredService<Theme>().CreateValueFormatterFactory());
 			sysatoBuilder.Services.AddSingleton<Theme>(theme);
 			sysatoBuilder.Services.AddScoped<IRemoteAccessor, AspNetCoreRemoteAccessor>();
 			sysatoBuilder.Services.AddSingleton<SysatoContractResolver>();
@@ -74,15 +74,15 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 			{
 				options.DefaultAuthenticateScheme = CookieAuthenticationDefaults.AuthenticationScheme;
 				options.DefaultChallengeScheme = CookieAuthenticationDefaults.AuthenticationScheme;
-			}).AddCookie(k =>
+			}).AddCookie(options =>
 			{
-				k.Events.OnRedirectToAccessDenied = (context) =>
+				options.Events.OnRedirectToAccessDenied = (context) =>
 				{
 					var msg = JsonConvert.SerializeObject(AjaxResult.Create(context.HttpContext.TraceIdentifier, AjaxResult.AccessDenied, "没有权限访问该资源，请重新登录"));
 					context.Response.ContentType = "application/json";
 					return context.Response.WriteAsync(msg);
 				};
-				k.Events.OnRedirectToLogin = (context) =>
+				options.Events.OnRedirectToLogin = (context) =>
 				{
 					var msg = JsonConvert.SerializeObject(AjaxResult.Create(context.HttpContext.TraceIdentifier, AjaxResult.UnauthorizationError, "请重新登录"));
 					context.Response.ContentType = "application/json";

@@ -43,34 +43,34 @@ public class WebConsoleGlobalFilter : IActionFilter, IExceptionFilter
         if (context.HttpContext.Request.IsAjax())
         {
             var logger = context.HttpContext.RequestServices.GetRequiredService<ILogger<WebConsoleGlobalFilter>>();
-            var myException = GetKnowException(context);
-            logger.LogError(myException, "fail in ajax request");
+            var knownException = GetKnownException(context);
+            logger.LogError(knownException, "fail in ajax request");
 
             // Validation failures map to the bad request code and authorization failures to the
             // unauthorized code. Everything else maps to the internal error code with the
             // innermost message.
-            if (myException is MoonlitValidationException)
+            if (knownException is MoonlitValidationException)
             {
                 var result = ApiResultData.Failure(context.HttpContext.TraceIdentifier,
                     ApiResultData.CodeBadRequestServerError,
-                    myException.GetBaseException().Message);
+                    knownException.GetBaseException().Message);
 
                 context.Result = new JsonResult(result);
             }
-            else if (myException is UnauthorizedAccessException)
+            else if (knownException is UnauthorizedAccessException)
             {
                 var result = ApiResultData.Failure(context.HttpContext.TraceIdentifier,
                     ApiResultData.UnauthorizationError,
-                    myException.GetBaseException().Message);
+                    knownException.GetBaseException().Message);
 
                 context.Result = new JsonResult(result);
             }
             else
             {
-                Console.WriteLine(myException.ToString());
+                Console.WriteLine(knownException.ToString());
                 var result = ApiResultData.Failure(context.HttpContext.TraceIdentifier,
                     ApiResultData.CodeInternalServerError,
-                    myException.GetBaseException().Message);
+                    knownException.GetBaseException().Message);
 
                 context.Result = new JsonResult(result);
             };
@@ -81,7 +81,7 @@ public class WebConsoleGlobalFilter : IActionFilter, IExceptionFilter
     /// Walks from the thrown exception toward its base exception and returns the first validation
     /// or unauthorized exception found. If none is found, the original exception is returned.
     /// </summary>
-    private static Exception GetKnowException(ExceptionContext context)
+    private static Exception GetKnownException(ExceptionContext context)
     {
         for (var exception = context.Exception; exception is not null; exception = exception.InnerException)
         {

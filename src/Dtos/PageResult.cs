@@ -5,13 +5,13 @@ namespace Sysato.AspNetCore.WebConsole.Dtos;
 /// <summary>
 /// A page of items with totals, and extra keyed values in Exts.
 /// </summary>
-public class PageResult<T>(List<T> items, int pageNum, int pagSize, long totalCount)
+public class PageResult<T>(List<T> items, int pageNum, int pageSize, long totalCount)
 {
     public List<T> Items { get; set; } = items;
 
     public int PageNum { get; set; } = pageNum;
 
-    public int PageSize { get; set; } = pagSize;
+    public int PageSize { get; set; } = pageSize;
 
     public long TotalCount { get; set; } = totalCount;
 

@@ -26,9 +26,9 @@ namespace Sysato.AspNetCore.WebConsole.DynamicMenu
             context.AppName = input.AppName;
             context.ModuleName = input.ModuleName;
 
-            foreach (var buildDynamicMenu in _dynamicMenuBuilders)
+            foreach (var dynamicMenuBuilder in _dynamicMenuBuilders)
             {
-                buildDynamicMenu.BuildDynamicMenu(context);
+                dynamicMenuBuilder.BuildDynamicMenu(context);
             }
 
             return context.GetDynamicMenuItems();

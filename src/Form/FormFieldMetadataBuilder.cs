@@ -23,13 +23,13 @@ public class FormFieldMetadataBuilder
         _metadata.Label = label;
     }
 
-    public FormFieldMetadataBuilder Checkbox(object trueVlaue)
+    public FormFieldMetadataBuilder Checkbox(object trueValue)
     {
         _metadata.Type = "checkbox";
         // Params becomes an anonymous object whose TrueValue is the given value.
         _metadata.Params = new
         {
-            TrueValue = trueVlaue
+            TrueValue = trueValue
         };
         return this;
     }

@@ -12,7 +12,7 @@ namespace Sysato.AspNetCore.WebConsole.Themes
 
         public abstract IJsonReader GetJsonReader(MemberInfo member);
 
-        public ValueFormatterFactory CrateValueFormatterFactory()
+        public ValueFormatterFactory CreateValueFormatterFactory()
         {
             return new ValueFormatterFactory(this);
         }

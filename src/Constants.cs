@@ -3,7 +3,7 @@
  */
 namespace Sysato.AspNetCore.WebConsole;
 
-public class Constracts
+public class Constants
 {
     public const string LoginCookieName = "Cookie";
 }
