@@ -32,8 +32,7 @@ namespace Sysato.AspNetCore.WebConsole
             //必须实现IMessageService
             if (!typeof(IMessageService).IsAssignableFrom(messageServiceType))
             {
-                var fullName = messageServiceType.FullName;
-                throw new MoonlitFaultException($"AddLayoutView: {fullName} 必须实现接口 {nameof(IMessageService)}");
+                throw new MoonlitFaultException($"AddLayoutView: {messageServiceType.FullName} 必须实现接口 {nameof(IMessageService)}");
             }
 
             builder.Services

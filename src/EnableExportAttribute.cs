@@ -16,7 +16,7 @@ public class EnableExportAttribute : ActionFilterAttribute
     public override void OnActionExecuted(ActionExecutedContext context)
     {
         // Only the presence of the key matters; its value is never read.
-        if (context.HttpContext.Request.Query.TryGetValue("export",out var value))
+        if (context.HttpContext.Request.Query.TryGetValue("export", out _))
         {
             // Arrays are not generic types, so an array result passes through unchanged.
             if (context.Result is ObjectResult objectResult && objectResult.Value is IEnumerable enumerable && enumerable.GetType().IsGenericType)

@@ -25,10 +25,7 @@ namespace Sysato.AspNetCore.WebConsole
             var formatValueAttribute = propertyInfo.GetCustomAttribute<FormatAttribute>(false);
             if(formatValueAttribute != null)
             {
-                var formatter = _theme.GetFormatter(formatValueAttribute.FormatName);
-                if (formatter == null) return null;
-                
-                return formatter;
+                return _theme.GetFormatter(formatValueAttribute.FormatName);
             }
 
             var underlyingType = Nullable.GetUnderlyingType(propertyInfo.PropertyType) ?? propertyInfo.PropertyType;

@@ -202,7 +202,7 @@ namespace Sysato.AspNetCore.WebConsole.DependencyInjection
 			}
 
 			builder.Services.AddScoped(typeof(ILayoutViewService), layoutViewServiceType);
-			builder.MoonlitBuilder.AddFeature("sysato_layoutview", new LayoutViewFeatureData());
+			builder.MoonlitBuilder.AddFeature(LayoutViewConstants.FeatureKey, new LayoutViewFeatureData());
 			return builder;
 		}
 	}

@@ -73,7 +73,7 @@ public class WebConsoleGlobalFilter : IActionFilter, IExceptionFilter
                     knownException.GetBaseException().Message);
 
                 context.Result = new JsonResult(result);
-            };
+            }
         }
     }
 

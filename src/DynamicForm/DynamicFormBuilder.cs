@@ -55,7 +55,7 @@ namespace Sysato.AspNetCore.WebConsole.DynamicForm
                 var formField = new DynamicFormField();
                 formData.Fields.Add(formField);
 
-                formField.Key = _namingStrategy.GetPropertyName(p.Name, false);
+                formField.Key = name;
                 if (displayAttribute != null)
                 {
                     formField.Label = displayAttribute.GetName();

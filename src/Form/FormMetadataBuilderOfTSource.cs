@@ -21,7 +21,7 @@ public class FormMetadataBuilder<TSource> : FormMetadataBuilder
     /// <summary>
     /// This hides the base Insert only so that it can return the generic builder for chaining.
     /// </summary>
-    public FormMetadataBuilder<TSource> Insert(int index, string propertyName)
+    public new FormMetadataBuilder<TSource> Insert(int index, string propertyName)
     {
         base.Insert(index, propertyName);
         return this;
@@ -62,11 +62,11 @@ public class FormMetadataBuilder<TSource> : FormMetadataBuilder
         {
             if (rowIndex >= 0)
             {
-                InsertFields(rowIndex, new List<FormFieldMetadata>(fieldMetadatas));
+                InsertFields(rowIndex, fieldMetadatas);
             }
             else
             {
-                AddFields(new List<FormFieldMetadata>(fieldMetadatas));
+                AddFields(fieldMetadatas);
             }
 
             if (averageWidth)
@@ -74,7 +74,7 @@ public class FormMetadataBuilder<TSource> : FormMetadataBuilder
                 foreach (var x in fieldMetadatas)
                 {
                     // Integer division drops any remainder, so five fields get a span of 4 each.
-                    x.Span = Convert.ToInt32(24 / fieldMetadatas.Count);
+                    x.Span = 24 / fieldMetadatas.Count;
                 }
             }
         }
@@ -82,7 +82,7 @@ public class FormMetadataBuilder<TSource> : FormMetadataBuilder
         return this;
     }
 
-    public new int GetRowIndex(Expression expression)
+    public int GetRowIndex(Expression expression)
     {
         var field = GetField(expression);
         field = GetPropertyName(field);
